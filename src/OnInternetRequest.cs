@@ -1,0 +1,4 @@
+/// <summary>
+/// isOnline reports the result of the connectivity check.
+/// </summary>
+public delegate void OnInternetRequest(bool isOnline);
