@@ -55,6 +55,10 @@ public class ScreenManagerIntroMenu : ScreenManagerBase
     /// The Lego picture.
     /// </summary>
     private GUIEd_Object legoBanerObject;
+    /// <summary>
+    /// The title bar, showing the player's currency.
+    /// </summary>
+    private TopBarManager df;
 
     /// <summary>
     /// Flag wether the user has been checked for being logged in or not.
@@ -345,7 +349,7 @@ public class ScreenManagerIntroMenu : ScreenManagerBase
         {
             // Keeps trying each frame until the pop-up dock exists and RefreshDisplay reports
             // success.
-            DeepThought.Neuron tryGetNeuron = screenDock.getParent().tryGetNeuron("IncentivePopUp");
+            DeepThought.Neuron tryGetNeuron = _screenDock.getParent().tryGetNeuron("IncentivePopUp");
             if (tryGetNeuron != null)
             {
                 (tryGetNeuron as GUIScreenDock).active = true;
