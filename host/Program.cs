@@ -12,12 +12,9 @@ public static class Program
     {
         Start();
         string line;
-        while ((line = Console.ReadLine()) != null)
+        while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
         {
-            string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-            if (words.Length == 0 || words[0].StartsWith("#")) continue;
-            if (words[0] == "quit") break;
-            try { Run(words); }
+            try { Run(line); }
             catch (Exception e) { Console.WriteLine("error: " + e.Message); }
         }
     }
@@ -33,8 +30,11 @@ public static class Program
         Engine.Frame(FRAME_TIME);
     }
 
-    static void Run(string[] w)
+    /// <summary>Carries out one command line.</summary>
+    public static void Run(string line)
     {
+        string[] w = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        if (w.Length == 0 || w[0].StartsWith("#")) return;
         switch (w[0])
         {
             case "frames":
@@ -46,10 +46,16 @@ public static class Program
                 break;
             case "hold": Engine.SetKey(Key(w[1]), true); break;
             case "release": Engine.SetKey(Key(w[1]), false); break;
+            case "click":
+                // A button sends its handler to its screen, with itself as the argument.
+                GameObject button = Find(w[1]);
+                if (!button.activeInHierarchy) throw new ArgumentException(w[1] + " is not shown");
+                Find(w[1].Split('/')[0]).SendMessage(button.GetComponent<GUIEd_Object>().messageName, button);
+                break;
             case "send":
-                GameObject target = Find(w[1]);
-                if (w.Length > 3) target.SendMessage(w[2], Find(w[1] + "/" + w[3]));
-                else target.SendMessage(w[2]);
+                // The argument is the object's child of that path if there is one, else the word.
+                Transform child = w.Length > 3 ? Find(w[1]).transform.Find(w[3]) : null;
+                Find(w[1]).SendMessage(w[2], child != null ? (object)child.gameObject : (w.Length > 3 ? w[3] : null));
                 break;
             case "open": Facades<FlowFacade>.Instance.EnterLocation(w[1]); break;
             case "spawn":
@@ -62,10 +68,10 @@ public static class Program
                 break;
             case "show":
                 Console.WriteLine("location: " + Facades<FlowFacade>.Instance.CurrentLocation);
-                foreach (string drawn in Engine.Drawn) Console.WriteLine("  " + drawn);
+                foreach (string drawn in Engine.Drawn) Console.WriteLine("  " + drawn.Replace("\n", "\\n"));
                 break;
             default:
-                Console.WriteLine("commands: frames N, press/hold/release KEY, send OBJECT METHOD [CHILD], open LOCATION, spawn PREFAB X Y Z, where OBJECT, show, quit");
+                Console.WriteLine("commands: frames N, press/hold/release KEY, click SCREEN/BUTTON, send OBJECT METHOD [ARG], open LOCATION, spawn PREFAB X Y Z, where OBJECT, show, quit");
                 break;
         }
     }
