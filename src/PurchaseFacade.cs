@@ -315,6 +315,11 @@ public class PurchaseFacade : DeepThought.Neuron
 		ExternalMessageHandler.ShowSpinner();
 		
 		parseExistingPurcheses();
+
+		ExternalMessageHandler.HideSpinner();
+
+		if (restoreTransactionsSuccessfulEvent != null)
+			restoreTransactionsSuccessfulEvent();
 	}
 
 	//mark a purchase from the given product as complete
