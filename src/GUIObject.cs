@@ -47,7 +47,8 @@ public class GUIObject : DeepThought.Neuron
 
     public override void PostRender()
     {
-        if (!_active)
+        // A screen inside another screen's GameObject (the intro menu's incentive pop-up) hides with it.
+        if (!_active || (_gameObject != null && !_gameObject.activeInHierarchy))
             return;
 
         if (visible)

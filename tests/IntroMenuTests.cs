@@ -107,6 +107,9 @@ public class IntroMenuTests
         Frames(60);
         Assert.True(Shows("More levels, weapons and armour!"));
         Assert.False(Shows("See your statistics!"));
+        Run("click IntroMenu/PlayButton");
+        Frames(1);
+        Assert.False(Shows("More levels, weapons and armour!")); // the badges hide with the menu
         try
         {
             GameFacade.IS_DEMO_MODE = true;
