@@ -137,6 +137,7 @@ public class Achievement
 			return;
 
 		bool completed = true;
+		bool wasCompleted = _valueNode.Boolean;
 		
 		if (_masterRequirementRule == AchievementRequirement.ERequirementRule.DEFAULT)
 		{
@@ -228,7 +229,7 @@ public class Achievement
 		{
 			_valueNode.Boolean = true;
 			Facades<AchievementsFacade>.Instance.NotifyObjectsOfAchievement(this, true, fromSave);
-			if (AchievementsFacade.UsesTimestamps)
+			if (AchievementsFacade.UsesTimestamps && !wasCompleted)
 			{
 				var timestampNeuron = _valueNode.getChild("completedTimestamp", true);
 				timestampNeuron.Text = System.DateTime.Now.ToBinary().ToString();
@@ -236,7 +237,7 @@ public class Achievement
 
 			foreach (AchievementReward reward in _rewards)
 			{
-				reward.IssueReward();
+				if (!wasCompleted) reward.IssueReward();
 			}
 
 		}

@@ -324,6 +324,7 @@ public class PlayerController : Actor {
 	public void refreshMaxWeaponRange()
 	{
 		maxWeaponRange = 0;
+		hasIndirectAttack = false;
 		foreach( WeaponAutoFire currWeapon in weaponAutoFireScripts )
 		{
 			if( currWeapon.nextRangedAttack.locomotion == ERangedAttackLocomotion.ARC )
@@ -1046,7 +1047,7 @@ public class PlayerController : Actor {
 			return;
 		}
 		
-		isBeingKnockedDown = doKnockDown;
+		isBeingKnockedDown |= doKnockDown;
 		
 		if( doKnockDown )
 		{

@@ -247,7 +247,6 @@ public class ScreenManagerIntroMenu : ScreenManagerBase
 
     private void OnUpgradePressed_online(bool isOnline)
     {
-        if (_clickDelay > 0) return; // not ready to click again, yet!
         _clickDelay = CLICK_DELAY;
 
         if (!isOnline)
@@ -300,7 +299,6 @@ public class ScreenManagerIntroMenu : ScreenManagerBase
 
     private void OnEnterCodePressed_online(bool isOnline)
     {
-        if (_clickDelay > 0) return; // not ready to click again, yet!
         _clickDelay = CLICK_DELAY;
 
         if (!isOnline)
@@ -374,7 +372,7 @@ public class ScreenManagerIntroMenu : ScreenManagerBase
 
         // Editor-only shortcut that forces the signed-in button layout.
         if (Application.isEditor
-            && Input.GetKeyUp(KeyCode.Alpha2)
+            && Input.GetKey(KeyCode.Alpha2)
             && Input.GetKeyUp(KeyCode.Alpha4))
         {
             setButtons(true);

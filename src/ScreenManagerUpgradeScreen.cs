@@ -357,7 +357,7 @@ public class ScreenManagerUpgradeScreen : ScreenManagerBase {
         foreach (PanelSwapper swapper in panelsToSwap) {
             // Every swapper is told the visible product number, so each one can show its images or
             // blank itself depending on whether it belongs to that page.
-            swapper.refresh(product.productNumber);
+            swapper.refresh(product != null ? product.productNumber : -1);
         }
         if (pageObjs.Count > currentPageIdx) {
             Facades<TrackingFacade>.Instance.LogMetric("Screen_" + pageObjs[currentPageIdx].gameObject.name);

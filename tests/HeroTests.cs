@@ -74,6 +74,7 @@ public class HeroTests
         TestGame.Run("hold UpArrow");
         hero.applyForce(new Vector3(1, 5, 0), 2, true);
         TestGame.Frames(30);
+        hero.applyForce(Vector3.right, 0, false); // a push without knock-down before it runs out
         Assert.Equal(1f, hero.transform.position.x, 1);
         Assert.Equal(0f, hero.transform.position.z);
         Assert.True(hero.GetComponent<Animation>().IsPlaying("death_06"));

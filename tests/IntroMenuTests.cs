@@ -66,14 +66,14 @@ public class IntroMenuTests
         Assert.False(Clicked(ScreenManagerIntroMenu.CLICK_INCENTIVE_ENTER_CODE));
         Frames(16);
         Run("click IntroMenu/EnterCodeButton");
-        Frames(31);
+        Screen<ScreenManagerIntroMenu>("IntroMenu").SendMessage("OnEnterCodePressed_online", true); // a device answering at once
         Assert.True(Clicked(ScreenManagerIntroMenu.CLICK_INCENTIVE_ENTER_CODE));
         Assert.Contains("has no link 'Enter Code'", log.ToString());
 
         Application.internetReachability = NetworkReachability.NotReachable;
         Frames(16);
         Run("click IntroMenu/UpgradeButton");
-        Frames(31);
+        Screen<ScreenManagerIntroMenu>("IntroMenu").SendMessage("OnUpgradePressed_online", false);
         Assert.Contains("alert [Unable to connect to Google Play] [This feature needs an internet connection.]", log.ToString());
         Run("send DeepThought OnAlertAnswer accept");
         Assert.Contains("connection request acknowledged", log.ToString());

@@ -74,6 +74,9 @@ public class UpgradeScreenTests
             Shop();
             Assert.True(TestGame.Shows("Sports Pack") && TestGame.Shows("Only $1.99"));
             Page("Right", "Armour Pack", "Weapon Pack", "Combo Pack", "Sports Pack", "Armour Pack");
+            TestGame.Screen<GUIEd_Screen>("Upgrade").GetGUIObject("P_WEAPON_PACK_ONE").name = "P_RETIRED"; // a page whose product is gone
+            Page("Right", "Weapon Pack");
+            Assert.Empty(Engine.Exceptions);
         }
         finally { GameFacade.DO_ENABLE_SEASON_TWO_LEVELS = true; }
     }
