@@ -58,7 +58,7 @@ public class ScreenManagerIntroMenu : ScreenManagerBase
     /// <summary>
     /// The title bar, showing the player's currency.
     /// </summary>
-    private TopBarManager df;
+    private TopBarManager topBarManager;
 
     /// <summary>
     /// Flag wether the user has been checked for being logged in or not.
@@ -92,7 +92,7 @@ public class ScreenManagerIntroMenu : ScreenManagerBase
         upgradeButton = new ButtonManager(_screen.GetGUIObject("UpgradeButton"));
         upgradeDisabledButton = new ButtonManager(_screen.GetGUIObject("UpgradeDisabledButton"));
         upgradeButtonLabel = _screen.GetGUIObject("UpgradeButton/Label");
-        df = new TopBarManager(_screen.GetGUIObject("titleBar"));
+        topBarManager = new TopBarManager(_screen.GetGUIObject("titleBar"));
         brainImageObject = _screen.GetGUIObject("BrainAttack");
         legoBanerObject = _screen.GetGUIObject("HeroFactory");
 
@@ -117,7 +117,7 @@ public class ScreenManagerIntroMenu : ScreenManagerBase
             Debug.Log("Intro Screen Shown!");
         }
 
-        df.updateCurrency();
+        topBarManager.updateCurrency();
         setButtons(Facades<BrainUserAccountFacade>.Instance.isSignedIn);
         if (!GameFacade.DO_ENABLE_UPGRADES)
         {
@@ -160,16 +160,16 @@ public class ScreenManagerIntroMenu : ScreenManagerBase
 
     protected override void onHide()
     {
-        Texture2D texture2D = Resources.Load(BLACK_TEXTURE_RESOURCES_LOCATION) as Texture2D;
-        changeGUIObjectTexture(brainImageObject, texture2D);
-        changeGUIObjectTexture(legoBanerObject, texture2D);
+        Texture2D blackTexture = Resources.Load(BLACK_TEXTURE_RESOURCES_LOCATION) as Texture2D;
+        changeGUIObjectTexture(brainImageObject, blackTexture);
+        changeGUIObjectTexture(legoBanerObject, blackTexture);
 
         base.onHide();
     }
 
     public void UpdateCurrency()
     {
-        df.updateCurrency();
+        topBarManager.updateCurrency();
     }
 
     protected override void onSignInSuccess()
@@ -347,10 +347,10 @@ public class ScreenManagerIntroMenu : ScreenManagerBase
         {
             // Keeps trying each frame until the pop-up dock exists and RefreshDisplay reports
             // success.
-            DeepThought.Neuron tryGetNeuron = _screenDock.getParent().tryGetNeuron("IncentivePopUp");
-            if (tryGetNeuron != null)
+            DeepThought.Neuron incentivePopUpDock = _screenDock.getParent().tryGetNeuron("IncentivePopUp");
+            if (incentivePopUpDock != null)
             {
-                (tryGetNeuron as GUIScreenDock).active = true;
+                (incentivePopUpDock as GUIScreenDock).active = true;
                 hasSetIncentiveScreenToActive = ScreenManagerIncentivePopUp.RefreshDisplay();
             }
         }
