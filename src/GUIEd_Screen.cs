@@ -187,7 +187,7 @@ public class GUIEd_Screen : MonoBehaviour
 
         Rect worldSpaceRectFromCamera = GetWorldSpaceRectFromCamera(camera, bounds);
 
-        Vector3 vector, vector2, vector3, vector4;
+        Vector3 bottomLeft, topRight, bottomRight, topLeft;
         
         Gizmos.color = color;
 
@@ -195,22 +195,22 @@ public class GUIEd_Screen : MonoBehaviour
         // sits inside any box drawn on the same bounds.
         if (drawStyle == EditorDrawStyle.Screen)
         {
-            vector = new Vector3(worldSpaceRectFromCamera.xMin, worldSpaceRectFromCamera.yMin + 1f, 0f);
-            vector2 = new Vector3(worldSpaceRectFromCamera.xMax - 1f, worldSpaceRectFromCamera.yMax, 0f);
-            vector3 = new Vector3(worldSpaceRectFromCamera.xMax - 1f, worldSpaceRectFromCamera.yMin + 1f, 0f);
-            vector4 = new Vector3(worldSpaceRectFromCamera.xMin, worldSpaceRectFromCamera.yMax, 0f);
+            bottomLeft = new Vector3(worldSpaceRectFromCamera.xMin, worldSpaceRectFromCamera.yMin + 1f, 0f);
+            topRight = new Vector3(worldSpaceRectFromCamera.xMax - 1f, worldSpaceRectFromCamera.yMax, 0f);
+            bottomRight = new Vector3(worldSpaceRectFromCamera.xMax - 1f, worldSpaceRectFromCamera.yMin + 1f, 0f);
+            topLeft = new Vector3(worldSpaceRectFromCamera.xMin, worldSpaceRectFromCamera.yMax, 0f);
         }
         else
         {
-            vector = new Vector3(worldSpaceRectFromCamera.xMin, worldSpaceRectFromCamera.yMin, 0f);
-            vector2 = new Vector3(worldSpaceRectFromCamera.xMax, worldSpaceRectFromCamera.yMax, 0f);
-            vector3 = new Vector3(worldSpaceRectFromCamera.xMax, worldSpaceRectFromCamera.yMin, 0f);
-            vector4 = new Vector3(worldSpaceRectFromCamera.xMin, worldSpaceRectFromCamera.yMax, 0f);
+            bottomLeft = new Vector3(worldSpaceRectFromCamera.xMin, worldSpaceRectFromCamera.yMin, 0f);
+            topRight = new Vector3(worldSpaceRectFromCamera.xMax, worldSpaceRectFromCamera.yMax, 0f);
+            bottomRight = new Vector3(worldSpaceRectFromCamera.xMax, worldSpaceRectFromCamera.yMin, 0f);
+            topLeft = new Vector3(worldSpaceRectFromCamera.xMin, worldSpaceRectFromCamera.yMax, 0f);
         }
-        Gizmos.DrawLine(vector, vector3);
-        Gizmos.DrawLine(vector3, vector2);
-        Gizmos.DrawLine(vector2, vector4);
-        Gizmos.DrawLine(vector4, vector);
+        Gizmos.DrawLine(bottomLeft, bottomRight);
+        Gizmos.DrawLine(bottomRight, topRight);
+        Gizmos.DrawLine(topRight, topLeft);
+        Gizmos.DrawLine(topLeft, bottomLeft);
 
         // Two diagonals 9 units out from the centre form the cross.
         if (drawStyle == EditorDrawStyle.BoxCross)
@@ -218,7 +218,7 @@ public class GUIEd_Screen : MonoBehaviour
             // Gizmos.color is not reassigned, so this fade has no effect on the cross.
             color.a *= 0.5f;
 
-            Vector3 center = (vector + vector2) * 0.5f;
+            Vector3 center = (bottomLeft + topRight) * 0.5f;
             Vector3 range = new Vector3(9, 9, 0f);
             Vector3 crossVector = center - range;
             Vector3 crossVector2 = center + range;
