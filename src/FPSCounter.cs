@@ -6,10 +6,6 @@ public class  FPSCounter : MonoBehaviour
     private int m_iNumFrames;
     private float m_fTime;
 
-    public FPSCounter()
-    {
-    }
-
     private void Start()
     {
         m_iNumFrames = 0;

@@ -29,8 +29,6 @@ public class ScreenManagerUpgradeScreen : ScreenManagerBase {
     private System.Collections.Generic.Dictionary<string, ProductInformation> products = new System.Collections.Generic.Dictionary<string, ProductInformation>();
     private System.Collections.Generic.List<GUIEd_Object> pageObjs = new System.Collections.Generic.List<GUIEd_Object>();
     private System.Collections.Generic.List<string> _productIDs = new System.Collections.Generic.List<string>();
-    public ScreenManagerUpgradeScreen() {
-    }
     /// <summary>
     /// Maps internal product ids to the image resource used on their pack panel; products not
     /// listed get an empty location.

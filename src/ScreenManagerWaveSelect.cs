@@ -12,8 +12,6 @@ public class ScreenManagerWaveSelect : ScreenManagerBase {
     private GUIObject buttonProgressFade;
     private float leveProgress;
     private float flashDelay = 0.3f;
-    public ScreenManagerWaveSelect() {
-    }
     protected override void initialise() {
         waveButtons = new WaveButtonManager[NUM_BUTTONS];
         for (int i = 0; i < NUM_BUTTONS; i++) {

@@ -3,8 +3,6 @@ public class ScreenManagerWebUpgradePromo : ScreenManagerBase {
     private TopBarManager topBarManager;
     private GUIEd_Object bigAssImageObject;
     private GUIEd_Object playMoreLbl;
-    public ScreenManagerWebUpgradePromo() {
-    }
     protected override void initialise() {
         base.initialise();
         playMoreLbl = _screen.GetGUIObject("backgroundPanel/playMoreLbl");

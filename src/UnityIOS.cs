@@ -7,8 +7,6 @@ using UnityEngine.SocialPlatforms;
 public class UnityIOS 
 {
 
-	public UnityIOS() {}
-
 	/// <summary>
 	/// The url is ignored; no browser opens and nothing is checked.
 	/// </summary>
