@@ -29,7 +29,7 @@ public class PlayerController : Actor {
 	
 	protected bool isBeingKnockedDown = false;
 	
-	private float initialAnimationTimer = 2f;
+	private float initialAnimationTimer = INITIAL_ANIM_DELAY;
 	 
 	public const float INITIAL_ANIM_DELAY=2f;
 	public const float GRACE_PERIOD=2f;
@@ -242,7 +242,7 @@ public class PlayerController : Actor {
 			aimingGyro.position = transform.position;
 			aimingGyro.rotation = transform.rotation;
 			Vector3 currAngle = aimingGyro.localEulerAngles;
-			float aimingAmount = 360 / 5;
+			float aimingAmount = 360 / NUM_ALLY_POSITIONS;
 			for(int i = 0; i < NUM_ALLY_POSITIONS; i++)
 			{
 				currAngle.y += aimingAmount;

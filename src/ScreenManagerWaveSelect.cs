@@ -11,7 +11,7 @@ public class ScreenManagerWaveSelect : ScreenManagerBase {
     private GUIEd_Object buttonProgressLabel;
     private GUIObject buttonProgressFade;
     private float leveProgress;
-    private float flashDelay = 0.3f;
+    private float flashDelay = FLASH_DELAY;
     protected override void initialise() {
         waveButtons = new WaveButtonManager[NUM_BUTTONS];
         for (int i = 0; i < NUM_BUTTONS; i++) {
