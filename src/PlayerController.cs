@@ -261,11 +261,7 @@ public class PlayerController : Actor {
 		// Example: corePower 50 and multiplier 1.2 give 50 × 0.01 × 1.2 + 0.2 = 0.8. With no
 		// player data it is 0 × 0.01 × 1 + 0 = 0.
 		attackEffects.rangedAttackDamage = damage * .01f * multiplyBy + (multiplyBy - 1);
-		this.attackEffects.rangedAttackDamage = this.attackEffects.rangedAttackDamage;
 		this.attackEffects.rangedAttackRange -= .55f;
-		attackEffects.rangedAttackProjectileSpeed = attackEffects.rangedAttackProjectileSpeed;
-		armourEffects.health -= (int)( 0 * startingHealth);
-		armourEffects.speedDecimal = armourEffects.speedDecimal;
 		resetSpeed();
 		resetHealth();
 		
