@@ -237,7 +237,7 @@ public class ScreenManagerIntroMenu : ScreenManagerBase
         OnNavigateButtonRelease();
         // The upgrade flow continues only from the connection callback, once connectivity is
         // known.
-        ExternalMessageHandler.Instance.RequestInternetConnection(new OnInternetRequest(OnUpgradePressed_online));
+        ExternalMessageHandler.Instance.RequestInternetConnection(OnUpgradePressed_online);
     }
 
     private void OnGotProductData()
@@ -255,7 +255,7 @@ public class ScreenManagerIntroMenu : ScreenManagerBase
             string title = localisationFacade.GetStringOrEmpty("QuestionPopUp/UnableToConnectTitle_GooglePlay");
             String msg = localisationFacade.GetStringOrEmpty("SaveFlow.FeatureNeedsInternet");
 
-            ExternalMessageHandler.Instance.userNotificationCallback_accept.callback = new UserNotificationCallback(ExternalMessageHandler.OnConnectRequestMessage);
+            ExternalMessageHandler.Instance.userNotificationCallback_accept.callback = ExternalMessageHandler.OnConnectRequestMessage;
             ExternalMessageHandler.Instance.userNotificationCallback_accept.name = (localisationFacade.GetStringOrEmpty("Lure.OK"));
             ExternalMessageHandler.Instance.userNotificationCallback_refuse.name = null;
 
@@ -294,7 +294,7 @@ public class ScreenManagerIntroMenu : ScreenManagerBase
 
         Facades<PlayerDataFacade>.Instance.clickedIncentive(CLICK_INCENTIVE_ENTER_CODE);
         Debug.Log("IntroMenu: Enter code button pressed");
-        ExternalMessageHandler.Instance.RequestInternetConnection(new OnInternetRequest(OnEnterCodePressed_online));
+        ExternalMessageHandler.Instance.RequestInternetConnection(OnEnterCodePressed_online);
 	}
 
     private void OnEnterCodePressed_online(bool isOnline)
@@ -304,7 +304,7 @@ public class ScreenManagerIntroMenu : ScreenManagerBase
         if (!isOnline)
         {
             LocalisationFacade localisationFacade = Facades<LocalisationFacade>.Instance;
-            ExternalMessageHandler.Instance.userNotificationCallback_accept.callback = new UserNotificationCallback(ExternalMessageHandler.OnConnectRequestMessage);
+            ExternalMessageHandler.Instance.userNotificationCallback_accept.callback = ExternalMessageHandler.OnConnectRequestMessage;
             ExternalMessageHandler.Instance.userNotificationCallback_accept.name = (localisationFacade.GetStringOrEmpty("Lure.OK"));
             ExternalMessageHandler.Instance.userNotificationCallback_refuse.name = null;
 

@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using UnityEngine;
+
 /// <summary>
 /// Shop screen showing one add-on pack page at a time; pages are built from the pack children of
 /// the screen dock that match an available product, then sorted by product number.
@@ -5,7 +8,7 @@
 public class ScreenManagerUpgradeScreen : ScreenManagerBase {
     private const float CONNECTION_TIMEOUT = 7f;
     private static ScreenManagerUpgradeScreen _instance;
-    private static System.Collections.Generic.Dictionary<string, string> panelResourceLoactions;
+    private static Dictionary<string, string> panelResourceLoactions;
     private static string[] levelPackImages;
     private static string[] everythingPackImages;
     /// <summary>
@@ -25,16 +28,16 @@ public class ScreenManagerUpgradeScreen : ScreenManagerBase {
     private GUIEd_Object restoreButton;
     private GUIEd_Object leftButton;
     private GUIEd_Object rightButton;
-    private System.Collections.Generic.List<PanelSwapper> panelsToSwap = new System.Collections.Generic.List<PanelSwapper>();
-    private System.Collections.Generic.Dictionary<string, ProductInformation> products = new System.Collections.Generic.Dictionary<string, ProductInformation>();
-    private System.Collections.Generic.List<GUIEd_Object> pageObjs = new System.Collections.Generic.List<GUIEd_Object>();
-    private System.Collections.Generic.List<string> _productIDs = new System.Collections.Generic.List<string>();
+    private List<PanelSwapper> panelsToSwap = new List<PanelSwapper>();
+    private Dictionary<string, ProductInformation> products = new Dictionary<string, ProductInformation>();
+    private List<GUIEd_Object> pageObjs = new List<GUIEd_Object>();
+    private List<string> _productIDs = new List<string>();
     /// <summary>
     /// Maps internal product ids to the image resource used on their pack panel; products not
     /// listed get an empty location.
     /// </summary>
     static ScreenManagerUpgradeScreen() {
-        System.Collections.Generic.Dictionary<string, string> resourceLocations = new System.Collections.Generic.Dictionary<string, string>();
+        Dictionary<string, string> resourceLocations = new Dictionary<string, string>();
         resourceLocations.Add("ArmourPackOne", "armourPackImg");
         resourceLocations.Add("WeaponPackOne", "weaponsPackImg");
         resourceLocations.Add("ComboPackOne", "allInOnePackImg");
@@ -66,10 +69,10 @@ public class ScreenManagerUpgradeScreen : ScreenManagerBase {
         leftButton = _screen.GetGUIObject("LeftButton");
         rightButton = _screen.GetGUIObject("RightButton");
         // Handlers are added each time initialise runs and are never removed here.
-        PurchaseFacade.purchaseSuccessfulEvent += new System.Action(onPurchaseCompleteSucess);
-        PurchaseFacade.purchaseFailedEvent += new System.Action(onEventDismissed);
-        PurchaseFacade.restoreTransactionsSuccessfulEvent += new System.Action(onEventDismissed);
-        PurchaseFacade.restoreTransactionsFailedEvent += new System.Action(onEventDismissed);
+        PurchaseFacade.purchaseSuccessfulEvent += onPurchaseCompleteSucess;
+        PurchaseFacade.purchaseFailedEvent += onEventDismissed;
+        PurchaseFacade.restoreTransactionsSuccessfulEvent += onEventDismissed;
+        PurchaseFacade.restoreTransactionsFailedEvent += onEventDismissed;
     }
     /// <summary>
     /// Builds one page for a product: registers its image swapper, fills in price and bonus point
@@ -77,19 +80,19 @@ public class ScreenManagerUpgradeScreen : ScreenManagerBase {
     /// the page object is missing.
     /// </summary>
     private void setScreen(ProductInformation product) {
-        UnityEngine.Debug.Log("UpgradeScreen: ID [" + product.internalProductId + "], Title [" + product.title + "], Description [" + product.description + "], Currency Code [" + product.currencyCode + "], Price [" + product.price + "]");
+        Debug.Log("UpgradeScreen: ID [" + product.internalProductId + "], Title [" + product.title + "], Description [" + product.description + "], Currency Code [" + product.currencyCode + "], Price [" + product.price + "]");
         // A null or empty currency code shows the bare price; otherwise the code is prefixed with
         // a space, e.g. "USD 4.99".
         bool hasCurrencyCode = product.currencyCode != null && product.currencyCode.Length != 0;
         if (_screen == null) {
-            UnityEngine.Debug.LogError("UpgradeScreen -> setScreen: _screen is null!");
+            Debug.LogError("UpgradeScreen -> setScreen: _screen is null!");
             return;
         }
         // The page object is looked up by the product's iOS id, so each page child has to be named
         // after that id.
         GUIEd_Object pageObj = _screen.GetGUIObject(product.getID(PurchasePlatformId.iOS));
         if (pageObj == null) {
-            UnityEngine.Debug.LogError("UpgradeScreen -> setScreen: pageObj is null!");
+            Debug.LogError("UpgradeScreen -> setScreen: pageObj is null!");
             return;
         }
         GUIEd_Object titleLabel = null;
@@ -189,7 +192,7 @@ public class ScreenManagerUpgradeScreen : ScreenManagerBase {
         pageObjs.Clear();
         panelsToSwap.Clear();
         products.Clear();
-        System.Collections.Generic.List<ProductInformation> availableProducts = Facades<BrainPurchaseFacade>.Instance.getProducts(true);
+        List<ProductInformation> availableProducts = Facades<BrainPurchaseFacade>.Instance.getProducts(true);
         for (int i = 0; i < _screenDock.numChildren; i++) {
             GUIObject child = _screenDock.getChild(i) as GUIObject;
             string childName = child == null ? string.Empty : child.getName();
@@ -220,7 +223,7 @@ public class ScreenManagerUpgradeScreen : ScreenManagerBase {
                 }
             }
         }
-        pageObjs.Sort(new System.Comparison<GUIEd_Object>(sortPages));
+        pageObjs.Sort(sortPages);
         hasPressedPurchaseButton = false;
         updatePages();
     }
@@ -254,7 +257,7 @@ public class ScreenManagerUpgradeScreen : ScreenManagerBase {
         if (viewedProduct == null) {
             // Indexes pageObjs with currentPageIdx, so this must only run after updatePages has
             // clamped the index.
-            UnityEngine.Debug.LogWarning("UpgradeScreen: Cannot find product for page [" + pageObjs[currentPageIdx].gameObject.name + "]");
+            Debug.LogWarning("UpgradeScreen: Cannot find product for page [" + pageObjs[currentPageIdx].gameObject.name + "]");
             return;
         }
         bool isOwned = viewedProduct.isOwned;
@@ -308,7 +311,7 @@ public class ScreenManagerUpgradeScreen : ScreenManagerBase {
     public static void SetCurrentPage(string upgradePage) {
         ProductInformation product = Facades<PurchaseFacade>.Instance.getProduct(upgradePage);
         if (product == null) {
-            UnityEngine.Debug.LogWarning("UpgradeScreen: Unable to find product [" + upgradePage + "]");
+            Debug.LogWarning("UpgradeScreen: Unable to find product [" + upgradePage + "]");
             return;
         }
         productIdx = product.productNumber;
@@ -347,7 +350,7 @@ public class ScreenManagerUpgradeScreen : ScreenManagerBase {
             productIdx = -1;
             product = null;
         }
-        currentPageIdx = UnityEngine.Mathf.Clamp(currentPageIdx, 0, pageObjs.Count - 1);
+        currentPageIdx = Mathf.Clamp(currentPageIdx, 0, pageObjs.Count - 1);
         for (int i = 0; i < pageObjs.Count; i++) {
             pageObjs[i].isActive = i == currentPageIdx;
         }

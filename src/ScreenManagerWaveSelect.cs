@@ -1,3 +1,5 @@
+using UnityEngine;
+
 /// <summary>
 /// Wave picker with 20 buttons; a wave is enabled when the player's progress wave number is at
 /// least its index.
@@ -28,36 +30,36 @@ public class ScreenManagerWaveSelect : ScreenManagerBase {
     protected override void updateScreen() {
         // Editor-only cheat that enables every wave button when keys 4 and 2 are released in the
         // same frame.
-        if (UnityEngine.Application.isEditor && UnityEngine.Input.GetKeyUp(UnityEngine.KeyCode.Alpha4) && UnityEngine.Input.GetKeyUp(UnityEngine.KeyCode.Alpha2)) {
+        if (Application.isEditor && Input.GetKeyUp(KeyCode.Alpha4) && Input.GetKeyUp(KeyCode.Alpha2)) {
             for (int i = 0; i < NUM_BUTTONS; i++) {
                 waveButtons[i].enableDisable(true);
             }
         }
         if (flashDelay > 0f) {
-            flashDelay -= UnityEngine.Time.deltaTime;
+            flashDelay -= Time.deltaTime;
             if (flashDelay <= 0f) {
                 // Flashes the button of the furthest reached wave once the 0.3 s delay runs out,
                 // capped at the last button; e.g. progress 7.6 flashes index 7.
-                waveButtons[UnityEngine.Mathf.Min(UnityEngine.Mathf.FloorToInt(leveProgress), waveButtons.Length - 1)].flash();
+                waveButtons[Mathf.Min(Mathf.FloorToInt(leveProgress), waveButtons.Length - 1)].flash();
             }
         }
-        if (UnityEngine.Input.GetKeyUp(UnityEngine.KeyCode.Alpha1) && waveButtons[0].buttonObject.isActive) {
+        if (Input.GetKeyUp(KeyCode.Alpha1) && waveButtons[0].buttonObject.isActive) {
             OnButtonPress(waveButtons[0].buttonObject.gameObject);
         }
-        if (UnityEngine.Input.GetKeyUp(UnityEngine.KeyCode.Alpha2) && waveButtons[1].buttonObject.isActive) {
+        if (Input.GetKeyUp(KeyCode.Alpha2) && waveButtons[1].buttonObject.isActive) {
             OnButtonPress(waveButtons[1].buttonObject.gameObject);
         }
-        if (UnityEngine.Input.GetKeyUp(UnityEngine.KeyCode.Alpha3) && waveButtons[2].buttonObject.isActive) {
+        if (Input.GetKeyUp(KeyCode.Alpha3) && waveButtons[2].buttonObject.isActive) {
             OnButtonPress(waveButtons[2].buttonObject.gameObject);
         }
-        if (UnityEngine.Input.GetKeyUp(UnityEngine.KeyCode.Alpha4) && waveButtons[3].buttonObject.isActive) {
+        if (Input.GetKeyUp(KeyCode.Alpha4) && waveButtons[3].buttonObject.isActive) {
             OnButtonPress(waveButtons[3].buttonObject.gameObject);
         }
-        if (UnityEngine.Input.GetKeyUp(UnityEngine.KeyCode.Alpha5) && waveButtons[4].buttonObject.isActive) {
+        if (Input.GetKeyUp(KeyCode.Alpha5) && waveButtons[4].buttonObject.isActive) {
             OnButtonPress(waveButtons[4].buttonObject.gameObject);
         }
         // Return starts the highest enabled wave.
-        if (UnityEngine.Input.GetKeyUp(UnityEngine.KeyCode.Return)) {
+        if (Input.GetKeyUp(KeyCode.Return)) {
             for (int i = waveButtons.Length - 1; i >= 0; i--) {
                 if (waveButtons[i].buttonObject.isActive) {
                     OnButtonPress(waveButtons[i].buttonObject.gameObject);
@@ -67,7 +69,7 @@ public class ScreenManagerWaveSelect : ScreenManagerBase {
         }
     }
     protected override void onHide() {
-        waveButtons[UnityEngine.Mathf.Min(UnityEngine.Mathf.FloorToInt(leveProgress), waveButtons.Length - 1)].stopAnimating();
+        waveButtons[Mathf.Min(Mathf.FloorToInt(leveProgress), waveButtons.Length - 1)].stopAnimating();
     }
     private void OnRefresh() {
         onShow();
@@ -91,7 +93,7 @@ public class ScreenManagerWaveSelect : ScreenManagerBase {
             }
         }
     }
-    public void OnButtonPress(UnityEngine.Object sender) {
+    public void OnButtonPress(Object sender) {
         int waveNumber = 1;
         // If the last two characters don't parse, TryParse sets waveNumber to 0, not to the
         // initial 1.
