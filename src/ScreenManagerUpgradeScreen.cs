@@ -15,7 +15,7 @@ public class ScreenManagerUpgradeScreen : ScreenManagerBase {
     /// Product number of a page requested from outside through SetCurrentPage; -1 means no request
     /// is pending, and updatePages consumes it and resets it to -1.
     /// </summary>
-    private static int productIdx;
+    private static int requestedProductNumber;
     /// <summary>
     /// Starts at 10 and is clamped into range by updatePages, so a first showing with fewer pages
     /// lands on the last page.
@@ -47,7 +47,7 @@ public class ScreenManagerUpgradeScreen : ScreenManagerBase {
         panelResourceLoactions = resourceLocations;
         levelPackImages = new string[]{"levelPack_02", "levelPack_03"};
         everythingPackImages = new string[]{"Ultimate_scrapYard", "Ultimate_sewers", "Ultimate_spacePort", "Ultimate_stadium"};
-        productIdx = -1;
+        requestedProductNumber = -1;
         currentPageIdx = 10;
     }
     public static ScreenManagerUpgradeScreen Instance {
@@ -314,7 +314,7 @@ public class ScreenManagerUpgradeScreen : ScreenManagerBase {
             Debug.LogWarning("UpgradeScreen: Unable to find product [" + upgradePage + "]");
             return;
         }
-        productIdx = product.productNumber;
+        requestedProductNumber = product.productNumber;
     }
     public void OnRightPressed() {
         // Wraps around: from the last page it goes back to page 0. This divides by pageObjs.Count,
@@ -337,17 +337,17 @@ public class ScreenManagerUpgradeScreen : ScreenManagerBase {
             return;
         }
         ProductInformation product = null;
-        if (productIdx != -1) {
+        if (requestedProductNumber != -1) {
             // The looked-up product is used without a null check, and if no page matches,
             // currentPageIdx keeps its old value.
-            product = Facades<PurchaseFacade>.Instance.getProduct(productIdx);
+            product = Facades<PurchaseFacade>.Instance.getProduct(requestedProductNumber);
             for (int i = 0; i < pageObjs.Count; i++) {
                 if (product.doesMatchId(pageObjs[i].name)) {
                     currentPageIdx = i;
                     break;
                 }
             }
-            productIdx = -1;
+            requestedProductNumber = -1;
             product = null;
         }
         currentPageIdx = Mathf.Clamp(currentPageIdx, 0, pageObjs.Count - 1);

@@ -20,7 +20,7 @@ public static class TestGame
         // What a new process starts with: these statics would otherwise keep the last start's state.
         SetStatic(typeof(ScreenManagerIncentivePopUp), "_incentiveScreenDock", null);
         SetStatic(typeof(ScreenManagerUpgradeScreen), "currentPageIdx", 10);
-        SetStatic(typeof(ScreenManagerUpgradeScreen), "productIdx", -1);
+        SetStatic(typeof(ScreenManagerUpgradeScreen), "requestedProductNumber", -1);
         SetStatic(typeof(SignIn.SignInService), "_isSignedIn", false);
         SetStatic(typeof(PurchaseFacade), "_hasInternet", false);
         foreach (EventInfo e in typeof(PurchaseFacade).GetEvents())
